@@ -151,7 +151,7 @@ public class MenuManager : MonoBehaviour
     }
     /// <summary>
     /// Maps levels 0 to 3 onto quality levels 1 to 4, adding more post-processing effects at each
-    /// step. Any other value changes nothing.
+    /// step. Any other value changes nothing here but is still saved.
     /// </summary>
     public void SetGraphicsQuality(int graphicsQuality)
     {
@@ -202,6 +202,9 @@ public class MenuManager : MonoBehaviour
                 lights.SetActive(true);
             }
         }
+
+        // Saved, as PlayerInitilization does, so the level applies the quality chosen here.
+        PlayerPrefs.SetInt("GraphicsQuality", graphicsQuality);
     }
     public void ToggleAds()
     {
