@@ -12,9 +12,9 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float deltaTime = 0.02f;
+        const float deltaTime = 0.02f;
         public static float time;
-        public static string sceneName;
+        internal static string sceneName;
         public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 
         internal class Routine { public MonoBehaviour owner; public IEnumerator body; public float resume; }
