@@ -77,7 +77,7 @@ public class MenuManager : MonoBehaviour
 		unlockedWeapons = new List<int>();
 		//first time setup
         if(!PlayerPrefs.HasKey("FirstTimeSetup")) {
-            PlayerPrefs.SetInt("Money", 987654321);
+            PlayerPrefs.SetInt("Money", 0);
             PlayerPrefs.SetInt("TargetFps", 60);
 			PlayerPrefs.SetInt("GraphicsQuality", 2);
 			PlayerPrefs.SetFloat("LookSensitivity", 0.25f);
@@ -302,6 +302,7 @@ public class MenuManager : MonoBehaviour
     }
     public void PlayGameFromTutorial()
     {
+        PlayerPrefs.SetInt("TutorialComplete", 1);
         GameManager.Instance.Show(SceneManager.LoadSceneAsync(lastLevel));
         gameObject.SetActive(false);
     }

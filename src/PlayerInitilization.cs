@@ -63,7 +63,8 @@ public class PlayerInitilization : MonoBehaviour
 
     private void Update()
     {
-        if(Input.GetKey(KeyCode.J))
+        // Wiping the saved data with J is for development builds only.
+        if(Debug.isDebugBuild && Input.GetKey(KeyCode.J))
         {
             PlayerPrefs.DeleteAll();
         }

@@ -214,6 +214,12 @@ namespace UnityEngine
         public static int targetFrameRate = -1;
     }
 
+    public static class Debug
+    {
+        // The stand-in runs as a release build.
+        public static bool isDebugBuild => false;
+    }
+
     public static class QualitySettings
     {
         static int level;

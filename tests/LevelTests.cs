@@ -67,7 +67,7 @@ public class LevelTests : Game
         Assert.Equal("Best: " + (wave - 1), Text("StatisticsText3"));
         Assert.Equal("+6", Text("MoneyEarnedText"));
         Assert.Equal(cratesEarned, Text("CratesEarnedText"));
-        Assert.Equal(987654321 + 6, Pref("Money"));
+        Assert.Equal(6, Pref("Money"));
         Assert.Equal(1 + crates, Pref("Crates"));
         Assert.True(Shown("Hands"));
         Assert.False(Shoot.enabled);
@@ -193,10 +193,10 @@ public class LevelTests : Game
     }
 
     [Fact]
-    public void KeyJWipesWhatIsSaved()
+    public void KeyJKeepsWhatIsSavedOutsideADevelopmentBuild()
     {
         Play("Survival");
         Run("key J");
-        Assert.False(PlayerPrefs.HasKey("FirstTimeSetup"));
+        Assert.True(PlayerPrefs.HasKey("FirstTimeSetup"));
     }
 }

@@ -12,7 +12,7 @@ public class MenuTests : Game
         Assert.Equal(new[] { 5, 2, 3 }, Menu.unlockedWeapons);
         Assert.Equal(0.25f, PlayerPrefs.GetFloat("LookSensitivity"));
         Assert.Equal(1, Pref("MenuOpenAmount"));
-        Assert.Equal("987654321", Text("MoneyText"));
+        Assert.Equal("0", Text("MoneyText"));
         Assert.Equal("1", Text("CrateAmountText"));
         Assert.Equal("Best: 0", Text("HighScoreText"));
 
@@ -137,14 +137,14 @@ public class MenuTests : Game
         Assert.True(Shown("Pistol"));
         Assert.False(Shown("Price"));
 
-        Run("click MenuManager DisplayWeapon 6", "click MenuManager EquipWeapon 6");
+        Run("pref Money 1000", "click MenuManager DisplayWeapon 6", "click MenuManager EquipWeapon 6");
         Assert.True(Shown("Price"));
         Assert.Equal("600", Text("PriceText"));
         Assert.Equal("600", Text("BuyCost"));
         Run("click BuyMenu Confirm");
         Assert.False(Shown("BuyMenu"));
         Assert.Equal(6, Pref("SecondaryWeapon"));
-        Assert.Equal(987654321 - 600, Pref("Money"));
+        Assert.Equal(400, Pref("Money"));
         Assert.Equal(4, Pref("UnlockedWeapons_Count"));
         Assert.Equal("EQUIPPED", Equip(6));
 
