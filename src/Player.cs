@@ -181,7 +181,7 @@ public class Player : MonoBehaviour
         }
         
         // Example: 10 kills and 9 headshots give 4 + 2 = 6 money.
-        int multiplier = Mathf.RoundToInt((zombiesKilled / 2.5f) + (headShots / 4.5f));
+        int moneyEarned = Mathf.RoundToInt((zombiesKilled / 2.5f) + (headShots / 4.5f));
         // The crate roll is 0 to 99, so the chance is waves * 3 percent; from wave 34 on, a crate
         // is always awarded.
         int crateCheck = Random.Range(0, 100);
@@ -189,7 +189,7 @@ public class Player : MonoBehaviour
         if(tutorialNow)
         {
             // The tutorial forces 1 < 3, so it always grants one crate and no money.
-            multiplier = 0; crateCheck = 1; waves = 1;
+            moneyEarned = 0; crateCheck = 1; waves = 1;
         }
 
         if (crateCheck < waves * 3)
@@ -202,8 +202,8 @@ public class Player : MonoBehaviour
             cratesEarnedText.text = "+0X";
         }
 
-        PlayerPrefs.SetInt("Money", PlayerPrefs.GetInt("Money") + multiplier);
-        moneyEarnedText.text = "+" + multiplier;
+        PlayerPrefs.SetInt("Money", PlayerPrefs.GetInt("Money") + moneyEarned);
+        moneyEarnedText.text = "+" + moneyEarned;
 
         // The stored best is waves - 1, the last wave completed, matching the "Waves:" text below.
         if (waves > PlayerPrefs.GetInt("Highscore"))
